@@ -17,12 +17,10 @@ using TronNet.Protocol;
 using System.Numerics;
 using TronNet;
 using System.Text;
-using static TronNet.Protocol.Account.Types;
 using Org.BouncyCastle.Crypto.Signers;
 using MileRia.CommEntity.Web3Ext.FunctionHelper;
 using Org.BouncyCastle.Utilities;
 using System.Linq;
-using TronNet.Protocol.Wallet;
 using MileRia.CommEntity.Web3Ext;
 using MileRia.TronFun.Function;
 
