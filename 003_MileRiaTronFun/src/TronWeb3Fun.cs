@@ -1552,9 +1552,9 @@ namespace MileRia.TronFun
 
         public static BytesMessage ConvertStringToBytesMessage(string message)
         {
-            // The message bytes are the UTF-8 bytes of the given string as written, with no hex
-            // decoding.
-            byte[] bytes = System.Text.Encoding.UTF8.GetBytes(message);
+            // The message bytes are the bytes that the hex string stands for, as the node keys
+            // transactions by the 32 bytes of the txid.
+            byte[] bytes = Convert.FromHexString(message);
             BytesMessage bytesMessage = new BytesMessage
             {
                 Value = ByteString.CopyFrom(bytes)

@@ -38,19 +38,7 @@ namespace MileRia.Tests
         [Fact]
         public void GenerateEd25519KeyPairPrintsAPairInBase64()
         {
-            var output = new StringWriter();
-            var console = Console.Out;
-            Console.SetOut(output);
-            try
-            {
-                TonWeb3Fun.GenerateEd25519KeyPair();
-            }
-            finally
-            {
-                Console.SetOut(console);
-            }
-
-            string[] lines = output.ToString().Split(Environment.NewLine);
+            string[] lines = TestConsole.Printed(TonWeb3Fun.GenerateEd25519KeyPair).Split(Environment.NewLine);
             Assert.Equal(64, Convert.FromBase64String(lines[0]["Private Key: ".Length..]).Length);
             Assert.Equal(32, Convert.FromBase64String(lines[1]["Public Key: ".Length..]).Length);
         }
