@@ -318,7 +318,7 @@ namespace TronNode
             token.Allowances.GetValueOrDefault(owner)?.GetValueOrDefault(spender) ?? 0;
 
         /// <summary>
-        /// Moves tokens; a null receiver only checks the balance.
+        /// Moves tokens; without commit it only checks the balance.
         /// </summary>
         private static void Move(Token token, string from, string to, BigInteger amount, bool commit)
         {
