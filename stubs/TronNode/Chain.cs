@@ -176,8 +176,12 @@ namespace TronNode
         }
 
         private static string Signer(byte[] signature, byte[] hash) =>
-            Encoders.Base58Check.EncodeData(new byte[] { 0x41 }.Concat(
-                EthECKey.RecoverFromSignature(EthECDSASignatureFactory.FromComponents(signature[..32], signature[32..64], signature[64]), hash).GetPublicAddressAsBytes()).ToArray());
+            Address(EthECKey.RecoverFromSignature(EthECDSASignatureFactory.FromComponents(signature[..32], signature[32..64], signature[64]), hash).GetPublicAddressAsBytes());
+
+        /// <summary>
+        /// The T-address of a 20-byte account id.
+        /// </summary>
+        private static string Address(IEnumerable<byte> accountId) => Encoders.Base58Check.EncodeData(new byte[] { 0x41 }.Concat(accountId).ToArray());
 
         private Transaction Unsigned(TriggerSmartContract call)
         {
@@ -203,7 +207,7 @@ namespace TronNode
             string contract = Address(call.ContractAddress), owner = Address(call.OwnerAddress);
             function = data.Length < 4 ? null : Functions.GetValueOrDefault(Convert.ToHexString(data, 0, 4).ToLowerInvariant());
             BigInteger Uint(int index) => new BigInteger(data.AsSpan(4 + 32 * index, 32), true, true);
-            string AddressArg(int index) => Encoders.Base58Check.EncodeData(new byte[] { 0x41 }.Concat(data.Skip(16 + 32 * index).Take(20)).ToArray());
+            string AddressArg(int index) => Address(data.Skip(16 + 32 * index).Take(20));
             string[] PathArg(int index)
             {
                 int at = (int)Uint(index) / 32;
