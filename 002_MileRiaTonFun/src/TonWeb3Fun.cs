@@ -76,8 +76,8 @@ public class TonWeb3Fun
         // 打印公钥
         Console.WriteLine("公钥: " + BitConverter.ToString(keyPairs).Replace("-", "").ToLower());
 
-        // BitConverter keeps the dashes here, so a 32-byte key becomes 95 characters.
-        entity.Address = BitConverter.ToString(keyPairs);
+        // The dashes are stripped, so the 32-byte public key is stored as 64 hex characters.
+        entity.Address = BitConverter.ToString(keyPairs).Replace("-", "");
         string publicKeyBase64 = Convert.ToBase64String(keyPairs);
         // The dashes are stripped, so the 32-byte seed is stored as 64 hex characters.
         entity.PrivateKey = BitConverter.ToString(seed).Replace("-", "");

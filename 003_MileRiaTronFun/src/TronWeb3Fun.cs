@@ -207,9 +207,9 @@ namespace MileRia.TronFun
             string hexSpenderV = "0x" + ByteArrary.ToHex(bytesSpedner);
             allowanceFunction.Spender = hexSpenderV;
 
-            // The amount is scaled by a fixed 10^9 here, not by contract.UnitDecimal. For example,
-            // 2.5 becomes 2500000000 raw units.
-            allowanceFunction.TokenAmount = new BigInteger(amount * (decimal)Math.Pow(10, 9));
+            // The amount is scaled by contract.UnitDecimal, as getAllowance reads it back. For example,
+            // 2.5 with UnitDecimal 9 becomes 2500000000 raw units.
+            allowanceFunction.TokenAmount = new BigInteger(amount * (decimal)Math.Pow(10, contract.UnitDecimal));
 
 
 
@@ -1007,9 +1007,9 @@ namespace MileRia.TronFun
                 Array.Copy(destAddr2, 1, toAdd2, 0, toAdd2.Length);
                 path[1] = "0x" + ByteArrary.ToHex(toAdd2);
 
-                // amountIn is scaled by contractB's decimals in this method, but by contractA's
-                // decimals in the fee-on-transfer variant. AmountOutMin is 0 in all swaps.
-                BigInteger amountIn = new BigInteger(swapEntity.AmountIn * (decimal)Math.Pow(10, contractB.UnitDecimal));
+                // amountIn is an amount of path[0]'s token, so it is scaled by contractA's decimals,
+                // as in the fee-on-transfer variant. AmountOutMin is 0 in all swaps.
+                BigInteger amountIn = new BigInteger(swapEntity.AmountIn * (decimal)Math.Pow(10, contractA.UnitDecimal));
 
                 SwapExactTokensForTokens havenScheduleWindowMessage = new SwapExactTokensForTokens
                 {

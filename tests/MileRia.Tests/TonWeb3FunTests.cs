@@ -32,7 +32,7 @@ namespace MileRia.Tests
 
             Assert.Matches("^[0-9A-F]{64}$", account.PrivateKey);
             byte[] publicKey = PublicKeyAuth.GenerateKeyPair(Convert.FromHexString(account.PrivateKey)).PublicKey;
-            Assert.Equal(BitConverter.ToString(publicKey), account.Address);
+            Assert.Equal(Convert.ToHexString(publicKey), account.Address);
         }
 
         [Fact]

@@ -123,8 +123,8 @@ namespace MileRia.Tests
             var approved = TronWeb3Fun.tokenApprove(chain, account, Contract(Beta), 2m, Friend);
 
             Assert.Equal(1, approved.state);
-            Assert.Equal(2_000_000_000, state.Tokens[Beta].Allowances[Me][Friend]);
-            Assert.Equal(2000m, TronWeb3Fun.getAllowance(chain, account, Contract(Beta), Friend).decimalValue);
+            Assert.Equal(2_000_000, state.Tokens[Beta].Allowances[Me][Friend]);
+            Assert.Equal(2m, TronWeb3Fun.getAllowance(chain, account, Contract(Beta), Friend).decimalValue);
         }
 
         [Fact]
@@ -199,7 +199,7 @@ namespace MileRia.Tests
             var (reserveA, reserveB, mineA, mineB) = (pair.Reserve0, pair.Reserve1, Tokens(Alpha, Me), Tokens(Beta, Me));
             var swapEntity = new SwapEntity { Path = new[] { Alpha, Beta }, AmountIn = 10m };
 
-            var result = swap(chain, account, Contract(Router), Contract(Alpha), Contract(Beta), swapEntity);
+            var result = swap(chain, account, Contract(Router), Contract(Alpha), Contract(Beta, 18), swapEntity);
             var oneAddress = swap(chain, account, Contract(Router), Contract(Alpha), Contract(Beta), new SwapEntity { Path = new[] { Alpha }, AmountIn = 1m });
 
             BigInteger amountIn = 10_000_000, amountOut = amountIn * 997 * reserveB / (reserveA * 1000 + amountIn * 997);
