@@ -51,7 +51,7 @@ public class TonWeb3Fun
         var PK = Utils.BytesToHex(keyPairs.PublicKey);
 
         var PRIVATE = "0:" + Utils.BytesToHex(keyPairs.PrivateKey);
-        Address address = new Address(PRIVATE, null);
+        Address address = new Address("0:" + PK, null);
         var text = address.ToString(AddressType.Base64, null);
         entity.Address = text;
         entity.PrivateKey = PRIVATE;
@@ -127,18 +127,14 @@ public class TonWeb3Fun
     public static void GenerateTonWallet()
     {
         // 生成Ed25519密钥对（私钥和公钥）
-        using (var ecdsa =
-               new System.Security.Cryptography.ECDsaCng(
-                   System.Security.Cryptography.ECCurve.CreateFromFriendlyName("ed25519")))
+        using (var keyPair = PublicKeyAuth.GenerateKeyPair())
         {
-            ecdsa.HashAlgorithm = System.Security.Cryptography.CngAlgorithm.Sha256;
-
             // 获取私钥
-            var privateKeyBytes = ecdsa.Key.Export(System.Security.Cryptography.CngKeyBlobFormat.EccPrivateBlob);
+            var privateKeyBytes = keyPair.PrivateKey;
             Console.WriteLine("Private Key: " + BitConverter.ToString(privateKeyBytes).Replace("-", ""));
 
             // 获取公钥
-            var publicKeyBytes = ecdsa.Key.Export(System.Security.Cryptography.CngKeyBlobFormat.EccPublicBlob);
+            var publicKeyBytes = keyPair.PublicKey;
             var publicKeyBase64 = Convert.ToBase64String(publicKeyBytes);
             Console.WriteLine("Public Key: " + BitConverter.ToString(publicKeyBytes).Replace("-", ""));
         }

@@ -22,7 +22,8 @@ namespace MileRia.Tests
             byte[] friendly = Convert.FromBase64String(account.Address.Replace('-', '+').Replace('_', '/'));
             Assert.Equal(36, friendly.Length);
             Assert.Equal(0, friendly[1]);
-            Assert.Equal(account.PrivateKey[2..], Convert.ToHexString(friendly, 2, 32).ToLowerInvariant());
+            byte[] publicKey = PublicKeyAuth.GenerateKeyPair(Convert.FromHexString(account.PrivateKey[2..])).PublicKey;
+            Assert.Equal(publicKey, friendly[2..34]);
         }
 
         [Fact]
@@ -41,6 +42,15 @@ namespace MileRia.Tests
             string[] lines = TestConsole.Printed(TonWeb3Fun.GenerateEd25519KeyPair).Split(Environment.NewLine);
             Assert.Equal(64, Convert.FromBase64String(lines[0]["Private Key: ".Length..]).Length);
             Assert.Equal(32, Convert.FromBase64String(lines[1]["Public Key: ".Length..]).Length);
+        }
+
+        [Fact]
+        public void GenerateTonWalletPrintsAnEd25519PairInHex()
+        {
+            string[] lines = TestConsole.Printed(TonWeb3Fun.GenerateTonWallet).Split(Environment.NewLine);
+            byte[] privateKey = Convert.FromHexString(lines[0]["Private Key: ".Length..]);
+
+            Assert.Equal(PublicKeyAuth.ExtractEd25519PublicKeyFromEd25519SecretKey(privateKey), Convert.FromHexString(lines[1]["Public Key: ".Length..]));
         }
 
         [Fact]
