@@ -243,12 +243,20 @@ namespace MileRia.TronFun
                 transaction.RawData.FeeLimit = 100000000;
                 var transSign = _transactionClient.GetTransactionSign(transaction, account.PrivateKeyDecode);
                 var movieTicketTransaction2 = _transactionClient.BroadcastTransactionAsync(transSign);
-                // The broadcast reply is not checked. State 1 and the txid only mean the
-                // transaction was signed and sent, not that it was accepted or confirmed.
+                // State 1 and the txid mean the node accepted the transaction, not that it was
+                // confirmed; a refused one gives state 0 with the node's response code.
                 var res = movieTicketTransaction2.GetAwaiter().GetResult();
 
-                result.hash = transSign.GetTxid();
-                result.state = 1;
+                if (res.Result)
+                {
+                    result.hash = transSign.GetTxid();
+                    result.state = 1;
+                }
+                else
+                {
+                    result.state = 0;
+                    result.message = res.Code.ToString();
+                }
 
 
             }
@@ -352,8 +360,9 @@ namespace MileRia.TronFun
             }
             catch (Exception ee)
             {
-                // Every failure in building, signing or sending gives state 0 with no message.
+                // Every failure in building, signing or sending gives state 0 with its cause.
                 result.state = 0;
+                result.message = ee.Message;
             }
             return result;
         }
@@ -576,8 +585,8 @@ namespace MileRia.TronFun
 
             transaction.RawData = new TronNet.Protocol.Transaction.Types.raw();
             transaction.RawData.Contract.Add(contract);
-            // The timestamp uses local DateTime ticks, which count 100 ns steps since year 1.
-            transaction.RawData.Timestamp = DateTime.Now.Ticks;
+            // The timestamp is in Unix milliseconds, like the block timestamp.
+            transaction.RawData.Timestamp = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
             // Expiration is set from the newest block's timestamp plus 36000000. The block
             // timestamp is in milliseconds, so this is 10 hours later.
             transaction.RawData.Expiration = newestBlock.BlockHeader.RawData.Timestamp + 36000000;
@@ -640,10 +649,10 @@ namespace MileRia.TronFun
             var movieTicketTransaction = wallet.TriggerConstantContract(trigger);
             var constantResult = ByteArrary.ToHex(movieTicketTransaction.ConstantResult[0].ToByteArray());
 
-            // The raw ABI return bytes are read as UTF-8 text. NUL padding becomes spaces, 0x04
-            // bytes are removed, and the result is trimmed. Any offset and length words that
-            // decode as other control bytes stay in the text.
-            constantResult = System.Text.Encoding.UTF8.GetString(movieTicketTransaction.ConstantResult[0].ToByteArray());
+            // The ABI string is decoded from its offset and length words. Any NUL bytes in it
+            // become spaces, 0x04 bytes are removed, and the result is trimmed.
+            constantResult = new FunctionCallDecoder().DecodeSimpleTypeOutput<string>(
+                    new TronNet.ABI.Model.Parameter("string", "d", 1), constantResult);
             constantResult = constantResult.Replace('\0', ' ');
             constantResult = constantResult.Replace("\u0004", "");
 
@@ -666,7 +675,8 @@ namespace MileRia.TronFun
             var movieTicketTransaction = wallet.TriggerConstantContract(trigger);
             var constantResult = ByteArrary.ToHex(movieTicketTransaction.ConstantResult[0].ToByteArray());
             // The name is decoded like the symbol, but without removing 0x04 bytes.
-            string test = System.Text.Encoding.UTF8.GetString(movieTicketTransaction.ConstantResult[0].ToByteArray());
+            string test = new FunctionCallDecoder().DecodeSimpleTypeOutput<string>(
+                    new TronNet.ABI.Model.Parameter("string", "d", 1), constantResult);
             test = test.Replace('\0', ' ');
             test = test.Trim();
             return test;
@@ -760,8 +770,9 @@ namespace MileRia.TronFun
             var movieTicketTransaction2 = redTask.GetResult();
             if (!movieTicketTransaction2.Result.Result)
             {
-                // A failed build returns null. After that, only the txid is set and state is 1;
-                // the broadcast reply and the confirmation are not checked.
+                // A failed build returns null. After that, an accepted broadcast gives the txid and
+                // state 1, and a refused one state 0 with the node's response code; the
+                // confirmation is not checked.
                 return null;
             }
 
@@ -773,8 +784,16 @@ namespace MileRia.TronFun
             var transSign = _transactionClient.GetTransactionSign(transaction, account.PrivateKeyDecode);
             var movieTicketTransaction3 = _transactionClient.BroadcastTransactionAsync(transSign);
             var res = movieTicketTransaction3.GetAwaiter().GetResult();
-            result.hash = transSign.GetTxid();
-            result.state = 1;
+            if (res.Result)
+            {
+                result.hash = transSign.GetTxid();
+                result.state = 1;
+            }
+            else
+            {
+                result.state = 0;
+                result.message = res.Code.ToString();
+            }
             return result;
         }
 
@@ -1017,7 +1036,7 @@ namespace MileRia.TronFun
                     AmountOutMin = 0,
                     Path = path,
                     To = toAddress,
-                    Deadline = GetSeconds(DateTime.Now) + 15000,
+                    Deadline = GetSeconds(DateTime.UtcNow) + 15000,
                     AmountToSend = 0
                 };
 
@@ -1146,7 +1165,7 @@ namespace MileRia.TronFun
                     AmountOutMin = 0,
                     Path = path,
                     To = toAddress,
-                    Deadline = GetSeconds(DateTime.Now) + 15000,
+                    Deadline = GetSeconds(DateTime.UtcNow) + 15000,
                     AmountToSend = 0
                 };
 
@@ -1305,9 +1324,9 @@ namespace MileRia.TronFun
                 var transSign = _transactionClient.GetTransactionSign(transaction, ownerAccount.PrivateKey);
                 var result = await _transactionClient.BroadcastTransactionAsync(transSign);
 
-                // The txid is returned whatever the broadcast reply was. Every exception gives
-                // null.
-                return transSign.GetTxid();
+                // The txid is returned when the node accepted the transaction. A refused broadcast
+                // and every exception give null.
+                return result.Result ? transSign.GetTxid() : null;
             }
             catch (Exception ex)
             {
@@ -1437,7 +1456,7 @@ namespace MileRia.TronFun
                     AmountOutMin = 0,
                     Path = path,
                     To = toAddress,
-                    Deadline = GetSeconds(DateTime.Now) + 15000,
+                    Deadline = GetSeconds(DateTime.UtcNow) + 15000,
                     AmountToSend = 0
                 };
 

@@ -62,6 +62,8 @@ namespace MileRia.Tests
             state = node.State;
         }
 
+        private static AccountEntity WithOtherKey() => new AccountEntity { Address = Me, PrivateKey = TronWeb3Fun.GenerateTronAddress().PrivateKey };
+
         private static ContractEntity Contract(string address, int decimals = 6) => new ContractEntity { Address = address, UnitDecimal = decimals };
 
         private BigInteger Tokens(string token, string owner) => state.Tokens[token].Balances.GetValueOrDefault(owner);
@@ -102,7 +104,7 @@ namespace MileRia.Tests
         {
             var info = TronWeb3Fun.GetContractInfo(chain, new ContractEntity { Address = Alpha });
 
-            Assert.Equal((1, "Alpha Token", "ALPH", 6, "10000000"), (info.State, info.Name, info.Symbol, info.UnitDecimal, info.TotalSupply));
+            Assert.Equal((1, "Alpha", "ALPHA", 6, "10000000"), (info.State, info.Name, info.Symbol, info.UnitDecimal, info.TotalSupply));
             Assert.Equal(0, TronWeb3Fun.GetContractInfo(chain, new ContractEntity()).State);
             Assert.Equal(0, TronWeb3Fun.GetContractInfo(null, new ContractEntity { Address = Alpha }).State);
         }
@@ -121,22 +123,26 @@ namespace MileRia.Tests
         public void TokenApproveThenGetAllowance()
         {
             var approved = TronWeb3Fun.tokenApprove(chain, account, Contract(Beta), 2m, Friend);
+            var refused = TronWeb3Fun.tokenApprove(chain, WithOtherKey(), Contract(Beta), 3m, Friend);
 
             Assert.Equal(1, approved.state);
+            Assert.Equal((0, "Sigerror"), (refused.state, refused.message));
             Assert.Equal(2_000_000, state.Tokens[Beta].Allowances[Me][Friend]);
             Assert.Equal(2m, TronWeb3Fun.getAllowance(chain, account, Contract(Beta), Friend).decimalValue);
         }
 
         [Fact]
-        public void TokenTransferMovesTokensAndGivesNullAboveTheBalance()
+        public void TokenTransferMovesTokensGivesNullAboveTheBalanceAndState0WhenRefused()
         {
             BigInteger mine = Tokens(Alpha, Me);
 
             var result = TronWeb3Fun.TokenTransfer(chain, account, Contract(Alpha), Friend, 2.5m);
+            var refused = TronWeb3Fun.TokenTransfer(chain, WithOtherKey(), Contract(Alpha), Friend, 1m);
 
             Assert.Equal(1, result.state);
             Assert.True(state.Transactions.ContainsKey(result.hash));
             Assert.Equal(mine - 2_500_000, Tokens(Alpha, Me));
+            Assert.Equal((0, "Sigerror", null), (refused.state, refused.message, refused.hash));
             Assert.Null(TronWeb3Fun.TokenTransfer(chain, account, Contract(Alpha), Friend, 10_000_000m));
         }
 
