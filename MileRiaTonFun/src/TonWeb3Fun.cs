@@ -71,18 +71,17 @@ public class TonWeb3Fun
         System.Security.Cryptography.RandomNumberGenerator.Fill(seed);
 
         // 使用 Ed25519 生成公钥
-        var keyPairs = Ed25519.PublicKeyFromSeed(seed);
+        var publicKey = Ed25519.PublicKeyFromSeed(seed);
 
         // 打印公钥
-        Console.WriteLine("公钥: " + BitConverter.ToString(keyPairs).Replace("-", "").ToLower());
+        Console.WriteLine("公钥: " + BitConverter.ToString(publicKey).Replace("-", "").ToLower());
 
         // The dashes are stripped, so the 32-byte public key is stored as 64 hex characters.
-        entity.Address = BitConverter.ToString(keyPairs).Replace("-", "");
-        string publicKeyBase64 = Convert.ToBase64String(keyPairs);
+        entity.Address = BitConverter.ToString(publicKey).Replace("-", "");
         // The dashes are stripped, so the 32-byte seed is stored as 64 hex characters.
         entity.PrivateKey = BitConverter.ToString(seed).Replace("-", "");
         // 使用 Mock IOptions<TonOptions> 配置 TonClient
-        var _tonClient = TonClientBaseFixture();
+        CreateTonClient();
 
         return entity;
     }
@@ -95,8 +94,8 @@ public class TonWeb3Fun
         // 生成时会有个随机种子
         var keyPair = PublicKeyAuth.GenerateKeyPair();
 
-        var privteKeyBase64 = Convert.ToBase64String(keyPair.PrivateKey);
-        Console.WriteLine("Private Key: " + privteKeyBase64);
+        var privateKeyBase64 = Convert.ToBase64String(keyPair.PrivateKey);
+        Console.WriteLine("Private Key: " + privateKeyBase64);
         var publicKeyBase64 = Convert.ToBase64String(keyPair.PublicKey);
         Console.WriteLine("Public Key: " + publicKeyBase64);
     }
@@ -135,12 +134,11 @@ public class TonWeb3Fun
 
             // 获取公钥
             var publicKeyBytes = keyPair.PublicKey;
-            var publicKeyBase64 = Convert.ToBase64String(publicKeyBytes);
             Console.WriteLine("Public Key: " + BitConverter.ToString(publicKeyBytes).Replace("-", ""));
         }
     }
 
-    private static TonClient TonClientBaseFixture(bool useMainnet = false)
+    private static TonClient CreateTonClient(bool useMainnet = false)
     {
         //创建Mock ILogger<TonClient>
         var logger = new Mock<ILogger<TonClient>>(MockBehavior.Loose);

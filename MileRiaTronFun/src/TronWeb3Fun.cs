@@ -164,16 +164,16 @@ namespace MileRia.TronFun
                 OwnerAddress = ByteString.CopyFrom(fromAddressBytes),
                 Data = ByteString.CopyFrom(ByteArrary.HexToByteArray(hexValueString))
             };
-            var movieTicketTransaction = _wallet.TriggerConstantContract(trigger);
+            var transactionExtention = _wallet.TriggerConstantContract(trigger);
             // Only the first constant result is read. An empty result list throws here rather than
             // returning state 0.
-            var constantResult = ByteArrary.ToHex(movieTicketTransaction.ConstantResult[0].ToByteArray());
-            var str3 = new FunctionCallDecoder().DecodeOutput<BigInteger>(constantResult,
+            var constantResult = ByteArrary.ToHex(transactionExtention.ConstantResult[0].ToByteArray());
+            var allowance = new FunctionCallDecoder().DecodeOutput<BigInteger>(constantResult,
                     new TronNet.ABI.Model.Parameter("uint256", "d", 1));
             // Raw units are scaled down by the contract's decimals. For example, a raw value of
             // 1500000 with UnitDecimal 6 becomes 1.5. A raw value beyond the decimal range makes
             // the cast throw.
-            result.decimalValue = (decimal)str3 / (decimal)Math.Pow(10, contract.UnitDecimal);
+            result.decimalValue = (decimal)allowance / (decimal)Math.Pow(10, contract.UnitDecimal);
             result.state = 1;
 
             return result;
@@ -199,23 +199,23 @@ namespace MileRia.TronFun
             var _wallet = tronClient.GetWallet().GetProtocol();
             var _transactionClient = services.GetService<ITransactionClient>();
 
-            var allowanceFunction = new ApproveFunction();
+            var approveFunction = new ApproveFunction();
 
             byte[] bytes = new byte[20];
             byte[] bytesSpedner = new byte[20];
             Array.Copy(spenderBytes, 1, bytesSpedner, 0, bytesSpedner.Length);
             string hexSpenderV = "0x" + ByteArrary.ToHex(bytesSpedner);
-            allowanceFunction.Spender = hexSpenderV;
+            approveFunction.Spender = hexSpenderV;
 
             // The amount is scaled by contract.UnitDecimal, as getAllowance reads it back. For example,
             // 2.5 with UnitDecimal 9 becomes 2500000000 raw units.
-            allowanceFunction.TokenAmount = new BigInteger(amount * (decimal)Math.Pow(10, contract.UnitDecimal));
+            approveFunction.TokenAmount = new BigInteger(amount * (decimal)Math.Pow(10, contract.UnitDecimal));
 
 
 
             var functionCallEncoder = new FunctionCallEncoder();
-            var allowanceFunctionABI = ABITypedRegistry.GetFunctionABI<ApproveFunction>();
-            string hexValueString = functionCallEncoder.EncodeRequest(allowanceFunction, allowanceFunctionABI.Sha3Signature);
+            var approveFunctionABI = ABITypedRegistry.GetFunctionABI<ApproveFunction>();
+            string hexValueString = functionCallEncoder.EncodeRequest(approveFunction, approveFunctionABI.Sha3Signature);
 
             var trigger = new TriggerSmartContract
             {
@@ -227,25 +227,24 @@ namespace MileRia.TronFun
             // The node is asked to build the approve transaction. When its result flag is false,
             // null is returned instead of a ResultEntity, so callers must handle both null and
             // state 0.
-            var movieTicketTransaction = _wallet.TriggerConstantContractAsync(trigger).GetAwaiter().GetResult();
+            var transactionExtention = _wallet.TriggerConstantContractAsync(trigger).GetAwaiter().GetResult();
 
-            if (!movieTicketTransaction.Result.Result)
+            if (!transactionExtention.Result.Result)
             {
                 return null;// 授权交易失败
             }
             else
             {
-                Transaction transaction = movieTicketTransaction.Transaction;
+                Transaction transaction = transactionExtention.Transaction;
                 // The memo is overwritten and the fee limit is set to 100000000 sun, which is 100
                 // TRX at 1 TRX = 1000000 sun. Both must be set before signing, because the
                 // signature covers the raw data.
                 transaction.RawData.Data = ByteString.CopyFromUtf8("qq");
                 transaction.RawData.FeeLimit = 100000000;
                 var transSign = _transactionClient.GetTransactionSign(transaction, account.PrivateKeyDecode);
-                var movieTicketTransaction2 = _transactionClient.BroadcastTransactionAsync(transSign);
                 // State 1 and the txid mean the node accepted the transaction, not that it was
                 // confirmed; a refused one gives state 0 with the node's response code.
-                var res = movieTicketTransaction2.GetAwaiter().GetResult();
+                var res = _transactionClient.BroadcastTransactionAsync(transSign).GetAwaiter().GetResult();
 
                 if (res.Result)
                 {
@@ -471,13 +470,13 @@ namespace MileRia.TronFun
                 OwnerAddress = ByteString.CopyFrom(ownerAddressBytes),
                 Data = ByteString.CopyFrom(ByteArrary.HexToByteArray(hexValueString))
             };
-            var movieTicketTransaction = _wallet.TriggerConstantContract(trigger);
-            var constantResult = ByteArrary.ToHex(movieTicketTransaction.ConstantResult[0].ToByteArray());
-            var str3 = new FunctionCallDecoder().DecodeOutput<BigInteger>(constantResult,
+            var transactionExtention = _wallet.TriggerConstantContract(trigger);
+            var constantResult = ByteArrary.ToHex(transactionExtention.ConstantResult[0].ToByteArray());
+            var balance = new FunctionCallDecoder().DecodeOutput<BigInteger>(constantResult,
                     new TronNet.ABI.Model.Parameter("uint256", "d", 1));
             // Raw units are scaled down by the decimals stored on the entity passed in, not by
             // decimals read from the chain. A wrong UnitDecimal therefore gives a wrong balance.
-            result.decimalValue = (decimal)str3 / (decimal)Math.Pow(10, contract.UnitDecimal);
+            result.decimalValue = (decimal)balance / (decimal)Math.Pow(10, contract.UnitDecimal);
             result.state = 1;
 
             return result;
@@ -639,15 +638,15 @@ namespace MileRia.TronFun
         {
             var function = new SymbolFunction();
             var _functionCallEncoder = new FunctionCallEncoder();
-            var reservesFunction = ABITypedRegistry.GetFunctionABI<SymbolFunction>();
-            string data = _functionCallEncoder.EncodeRequest(function, reservesFunction.Sha3Signature);
+            var functionABI = ABITypedRegistry.GetFunctionABI<SymbolFunction>();
+            string data = _functionCallEncoder.EncodeRequest(function, functionABI.Sha3Signature);
             var trigger = new TriggerSmartContract
             {
                 ContractAddress = ByteString.CopyFrom(contractAddressBytes),
                 Data = ByteString.CopyFrom(ByteArrary.HexToByteArray(data)),
             };
-            var movieTicketTransaction = wallet.TriggerConstantContract(trigger);
-            var constantResult = ByteArrary.ToHex(movieTicketTransaction.ConstantResult[0].ToByteArray());
+            var transactionExtention = wallet.TriggerConstantContract(trigger);
+            var constantResult = ByteArrary.ToHex(transactionExtention.ConstantResult[0].ToByteArray());
 
             // The ABI string is decoded from its offset and length words. Any NUL bytes in it
             // become spaces, 0x04 bytes are removed, and the result is trimmed.
@@ -665,56 +664,56 @@ namespace MileRia.TronFun
         {
             var function = new NameFunction();
             var _functionCallEncoder = new FunctionCallEncoder();
-            var reservesFunction = ABITypedRegistry.GetFunctionABI<NameFunction>();
-            string data = _functionCallEncoder.EncodeRequest(function, reservesFunction.Sha3Signature);
+            var functionABI = ABITypedRegistry.GetFunctionABI<NameFunction>();
+            string data = _functionCallEncoder.EncodeRequest(function, functionABI.Sha3Signature);
             var trigger = new TriggerSmartContract
             {
                 ContractAddress = ByteString.CopyFrom(contractAddressBytes),
                 Data = ByteString.CopyFrom(ByteArrary.HexToByteArray(data)),
             };
-            var movieTicketTransaction = wallet.TriggerConstantContract(trigger);
-            var constantResult = ByteArrary.ToHex(movieTicketTransaction.ConstantResult[0].ToByteArray());
+            var transactionExtention = wallet.TriggerConstantContract(trigger);
+            var constantResult = ByteArrary.ToHex(transactionExtention.ConstantResult[0].ToByteArray());
             // The name is decoded like the symbol, but without removing 0x04 bytes.
-            string test = new FunctionCallDecoder().DecodeSimpleTypeOutput<string>(
+            string name = new FunctionCallDecoder().DecodeSimpleTypeOutput<string>(
                     new TronNet.ABI.Model.Parameter("string", "d", 1), constantResult);
-            test = test.Replace('\0', ' ');
-            test = test.Trim();
-            return test;
+            name = name.Replace('\0', ' ');
+            name = name.Trim();
+            return name;
         }
         private static BigInteger GetTotalSupply(IWalletClient _walletClient, TronNet.Protocol.Wallet.WalletClient wallet, byte[] contractAddressBytes)
         {
             var function = new TotalSupplyFunction();
             var _functionCallEncoder = new FunctionCallEncoder();
-            var reservesFunction = ABITypedRegistry.GetFunctionABI<TotalSupplyFunction>();
-            string data = _functionCallEncoder.EncodeRequest(function, reservesFunction.Sha3Signature);
+            var functionABI = ABITypedRegistry.GetFunctionABI<TotalSupplyFunction>();
+            string data = _functionCallEncoder.EncodeRequest(function, functionABI.Sha3Signature);
             var trigger = new TriggerSmartContract
             {
                 ContractAddress = ByteString.CopyFrom(contractAddressBytes),
                 Data = ByteString.CopyFrom(ByteArrary.HexToByteArray(data)),
             };
-            var movieTicketTransaction = wallet.TriggerConstantContract(trigger);
-            var constantResult = ByteArrary.ToHex(movieTicketTransaction.ConstantResult[0].ToByteArray());
-            var str3 = new FunctionCallDecoder().DecodeOutput<BigInteger>(constantResult,
+            var transactionExtention = wallet.TriggerConstantContract(trigger);
+            var constantResult = ByteArrary.ToHex(transactionExtention.ConstantResult[0].ToByteArray());
+            var totalSupply = new FunctionCallDecoder().DecodeOutput<BigInteger>(constantResult,
                     new TronNet.ABI.Model.Parameter("uint256", "d", 1));
-            return str3;
+            return totalSupply;
         }
         private static int GetDecimals(IWalletClient _walletClient, TronNet.Protocol.Wallet.WalletClient wallet, byte[] contractAddressBytes)
         {
             var function = new DecimalsFunction();
             var _functionCallEncoder = new FunctionCallEncoder();
-            var reservesFunction = ABITypedRegistry.GetFunctionABI<DecimalsFunction>();
-            string data = _functionCallEncoder.EncodeRequest(function, reservesFunction.Sha3Signature);
+            var functionABI = ABITypedRegistry.GetFunctionABI<DecimalsFunction>();
+            string data = _functionCallEncoder.EncodeRequest(function, functionABI.Sha3Signature);
             var trigger = new TriggerSmartContract
             {
                 ContractAddress = ByteString.CopyFrom(contractAddressBytes),
                 Data = ByteString.CopyFrom(ByteArrary.HexToByteArray(data)),
             };
-            var movieTicketTransaction = wallet.TriggerConstantContract(trigger);
-            var constantResult = ByteArrary.ToHex(movieTicketTransaction.ConstantResult[0].ToByteArray());
+            var transactionExtention = wallet.TriggerConstantContract(trigger);
+            var constantResult = ByteArrary.ToHex(transactionExtention.ConstantResult[0].ToByteArray());
             // decimals is decoded as a uint8 into an int, so values fall in the range 0 to 255.
-            var str3 = new FunctionCallDecoder().DecodeOutput<int>(constantResult,
+            var decimals = new FunctionCallDecoder().DecodeOutput<int>(constantResult,
                     new TronNet.ABI.Model.Parameter("uint8", "d", 1));
-            return str3;
+            return decimals;
         }
 
         public static ResultEntity TokenTransfer(ChainEntity chain, AccountEntity account, ContractEntity contract, string toAddress, decimal amount)
@@ -765,10 +764,8 @@ namespace MileRia.TronFun
                 Data = ByteString.CopyFrom(ByteArrary.HexToByteArray(encodedHex)),
                 CallValue = 0
             };
-            var movieTicketTransaction = wallet.TriggerConstantContractAsync(trigger);
-            var redTask = movieTicketTransaction.GetAwaiter();
-            var movieTicketTransaction2 = redTask.GetResult();
-            if (!movieTicketTransaction2.Result.Result)
+            var transactionExtention = wallet.TriggerConstantContractAsync(trigger).GetAwaiter().GetResult();
+            if (!transactionExtention.Result.Result)
             {
                 // A failed build returns null. After that, an accepted broadcast gives the txid and
                 // state 1, and a refused one state 0 with the node's response code; the
@@ -776,14 +773,13 @@ namespace MileRia.TronFun
                 return null;
             }
 
-            Transaction transaction = movieTicketTransaction2.Transaction;
+            Transaction transaction = transactionExtention.Transaction;
 
             transaction.RawData.Data = ByteString.CopyFromUtf8("qq");
             transaction.RawData.FeeLimit = 100000000;
 
             var transSign = _transactionClient.GetTransactionSign(transaction, account.PrivateKeyDecode);
-            var movieTicketTransaction3 = _transactionClient.BroadcastTransactionAsync(transSign);
-            var res = movieTicketTransaction3.GetAwaiter().GetResult();
+            var res = _transactionClient.BroadcastTransactionAsync(transSign).GetAwaiter().GetResult();
             if (res.Result)
             {
                 result.hash = transSign.GetTxid();
@@ -812,25 +808,23 @@ namespace MileRia.TronFun
 
             var function = new FactoryFunction();
             var _functionCallEncoder = new FunctionCallEncoder();
-            var reservesFunction = ABITypedRegistry.GetFunctionABI<FactoryFunction>();
-            string data = _functionCallEncoder.EncodeRequest(function, reservesFunction.Sha3Signature);
+            var functionABI = ABITypedRegistry.GetFunctionABI<FactoryFunction>();
+            string data = _functionCallEncoder.EncodeRequest(function, functionABI.Sha3Signature);
             var trigger = new TriggerSmartContract
             {
                 ContractAddress = ByteString.CopyFrom(contractAddressBytes),
                 Data = ByteString.CopyFrom(ByteArrary.HexToByteArray(data)),
             };
-            var movieTicketTransaction = _wallet.TriggerConstantContract(trigger);
-            var constantResult = ByteArrary.ToHex(movieTicketTransaction.ConstantResult[0].ToByteArray());
+            var transactionExtention = _wallet.TriggerConstantContract(trigger);
 
-            constantResult = System.Text.Encoding.UTF8.GetString(movieTicketTransaction.ConstantResult[0].ToArray());
 
             // The 32-byte ABI word is turned to hex and then Base58Check-encoded with prefix 0x41.
             // This gives the address form that this code expects as the returned value.
-            string base64Str = movieTicketTransaction.ConstantResult[0].ToBase64();
+            string base64Str = transactionExtention.ConstantResult[0].ToBase64();
             byte[] bytes = Convert.FromBase64String(base64Str);
-            string base64_stringify = BitConverter.ToString(bytes).Replace("-", "");
+            string hex = BitConverter.ToString(bytes).Replace("-", "");
             byte coin_address_magic_num = 0x41;
-            string result = Base58Encoder.EncodeFromHex(base64_stringify, coin_address_magic_num);
+            string result = Base58Encoder.EncodeFromHex(hex, coin_address_magic_num);
 
             return result;
         }
@@ -845,28 +839,26 @@ namespace MileRia.TronFun
 
             var function = new Token0Function();
             var _functionCallEncoder = new FunctionCallEncoder();
-            var reservesFunction = ABITypedRegistry.GetFunctionABI<Token0Function>();
-            string data = _functionCallEncoder.EncodeRequest(function, reservesFunction.Sha3Signature);
+            var functionABI = ABITypedRegistry.GetFunctionABI<Token0Function>();
+            string data = _functionCallEncoder.EncodeRequest(function, functionABI.Sha3Signature);
             var trigger = new TriggerSmartContract
             {
                 ContractAddress = ByteString.CopyFrom(contractAddressBytes),
                 Data = ByteString.CopyFrom(ByteArrary.HexToByteArray(data)),
             };
-            var movieTicketTransaction = _wallet.TriggerConstantContract(trigger);
+            var transactionExtention = _wallet.TriggerConstantContract(trigger);
             // Only this lookup returns null on an empty result. getReserves relies on that to
             // leave its state at 0.
-            if (movieTicketTransaction.ConstantResult.Count == 0)
+            if (transactionExtention.ConstantResult.Count == 0)
             {
                 return null;
             }
-            var constantResult = ByteArrary.ToHex(movieTicketTransaction.ConstantResult[0].ToByteArray());
 
-            constantResult = System.Text.Encoding.UTF8.GetString(movieTicketTransaction.ConstantResult[0].ToArray());
-            string base64Str = movieTicketTransaction.ConstantResult[0].ToBase64();
+            string base64Str = transactionExtention.ConstantResult[0].ToBase64();
             byte[] bytes = Convert.FromBase64String(base64Str);
-            string base64_stringify = BitConverter.ToString(bytes).Replace("-", "");
+            string hex = BitConverter.ToString(bytes).Replace("-", "");
             byte coin_address_magic_num = 0x41;
-            string result = Base58Encoder.EncodeFromHex(base64_stringify, coin_address_magic_num);
+            string result = Base58Encoder.EncodeFromHex(hex, coin_address_magic_num);
 
             return result;
         }
@@ -881,25 +873,23 @@ namespace MileRia.TronFun
 
             var function = new Token1Function();
             var _functionCallEncoder = new FunctionCallEncoder();
-            var reservesFunction = ABITypedRegistry.GetFunctionABI<Token1Function>();
-            string data = _functionCallEncoder.EncodeRequest(function, reservesFunction.Sha3Signature);
+            var functionABI = ABITypedRegistry.GetFunctionABI<Token1Function>();
+            string data = _functionCallEncoder.EncodeRequest(function, functionABI.Sha3Signature);
             var trigger = new TriggerSmartContract
             {
                 ContractAddress = ByteString.CopyFrom(contractAddressBytes),
                 Data = ByteString.CopyFrom(ByteArrary.HexToByteArray(data)),
             };
-            var movieTicketTransaction = _wallet.TriggerConstantContract(trigger);
-            var constantResult = ByteArrary.ToHex(movieTicketTransaction.ConstantResult[0].ToByteArray());
+            var transactionExtention = _wallet.TriggerConstantContract(trigger);
 
-            constantResult = System.Text.Encoding.UTF8.GetString(movieTicketTransaction.ConstantResult[0].ToArray());
 
 
             
-            string base64Str = movieTicketTransaction.ConstantResult[0].ToBase64();
+            string base64Str = transactionExtention.ConstantResult[0].ToBase64();
             byte[] bytes = Convert.FromBase64String(base64Str);
-            string base64_stringify = BitConverter.ToString(bytes).Replace("-", "");
+            string hex = BitConverter.ToString(bytes).Replace("-", "");
             byte coin_address_magic_num = 0x41;
-            string result = Base58Encoder.EncodeFromHex(base64_stringify, coin_address_magic_num);
+            string result = Base58Encoder.EncodeFromHex(hex, coin_address_magic_num);
 
             return result;
         }
@@ -916,20 +906,20 @@ namespace MileRia.TronFun
 
             var function = new ReservesFunction();
             var _functionCallEncoder = new FunctionCallEncoder();
-            var reservesFunction = ABITypedRegistry.GetFunctionABI<ReservesFunction>();
-            string data = _functionCallEncoder.EncodeRequest(function, reservesFunction.Sha3Signature);
+            var functionABI = ABITypedRegistry.GetFunctionABI<ReservesFunction>();
+            string data = _functionCallEncoder.EncodeRequest(function, functionABI.Sha3Signature);
             var trigger = new TriggerSmartContract
             {
                 ContractAddress = ByteString.CopyFrom(contractAddressBytes),
                 Data = ByteString.CopyFrom(ByteArrary.HexToByteArray(data)),
             };
-            var movieTicketTransaction = _wallet.TriggerConstantContract(trigger);
-            var constantResult = ByteArrary.ToHex(movieTicketTransaction.ConstantResult[0].ToByteArray());
+            var transactionExtention = _wallet.TriggerConstantContract(trigger);
+            var constantResult = ByteArrary.ToHex(transactionExtention.ConstantResult[0].ToByteArray());
 
             var fun = new FunctionCallDecoder();
             // The reserves tuple is decoded into ReservesOutFunction; the single uint256 parameter
             // passed alongside does not define its layout here.
-            var str3 = fun.DecodeOutput<ReservesOutFunction>(constantResult, new TronNet.ABI.Model.Parameter("uint256", "d", 1));
+            var reserves = fun.DecodeOutput<ReservesOutFunction>(constantResult, new TronNet.ABI.Model.Parameter("uint256", "d", 1));
 
 
             string tokenA = getToken0(chain, lpAddress);
@@ -943,14 +933,14 @@ namespace MileRia.TronFun
                 if (tokenA.ToUpper() == contractA.Address.ToUpper())
                 {
 
-                    result.decimalValue =    (decimal)str3.Reserves0 / (decimal)Math.Pow(10, contractA.UnitDecimal);
-                    result.decimalValue1 =    (decimal)str3.Reserves1 / (decimal)Math.Pow(10, contractB.UnitDecimal);
+                    result.decimalValue =    (decimal)reserves.Reserves0 / (decimal)Math.Pow(10, contractA.UnitDecimal);
+                    result.decimalValue1 =    (decimal)reserves.Reserves1 / (decimal)Math.Pow(10, contractB.UnitDecimal);
                 }
                 else
                 {
 
-                    result.decimalValue = (decimal)str3.Reserves1 / (decimal)Math.Pow(10, contractA.UnitDecimal);
-                    result.decimalValue1 = (decimal)str3.Reserves0 / (decimal)Math.Pow(10, contractB.UnitDecimal);
+                    result.decimalValue = (decimal)reserves.Reserves1 / (decimal)Math.Pow(10, contractA.UnitDecimal);
+                    result.decimalValue1 = (decimal)reserves.Reserves0 / (decimal)Math.Pow(10, contractB.UnitDecimal);
                 }
                 result.state = 1;
             }
@@ -1030,7 +1020,7 @@ namespace MileRia.TronFun
                 // as in the fee-on-transfer variant. AmountOutMin is 0 in all swaps.
                 BigInteger amountIn = new BigInteger(swapEntity.AmountIn * (decimal)Math.Pow(10, contractA.UnitDecimal));
 
-                SwapExactTokensForTokens havenScheduleWindowMessage = new SwapExactTokensForTokens
+                SwapExactTokensForTokens swapFunction = new SwapExactTokensForTokens
                 {
                     AmountIn = amountIn,
                     AmountOutMin = 0,
@@ -1041,7 +1031,7 @@ namespace MileRia.TronFun
                 };
 
                 var functionCallEncoder = new FunctionCallEncoder();
-                string encodedHex = functionCallEncoder.EncodeRequest(havenScheduleWindowMessage, functionABI.Sha3Signature);
+                string encodedHex = functionCallEncoder.EncodeRequest(swapFunction, functionABI.Sha3Signature);
 
                 var trigger = new TriggerSmartContract
                 {
@@ -1050,23 +1040,20 @@ namespace MileRia.TronFun
                     Data = ByteString.CopyFrom(ByteArrary.HexToByteArray(encodedHex)),
                     CallValue = 0
                 };
-                var movieTicketTransaction = wallet.TriggerConstantContractAsync(trigger);
-                var redTask = movieTicketTransaction.GetAwaiter();
-                var movieTicketTransaction2 = redTask.GetResult();
-                if (!movieTicketTransaction2.Result.Result)
+                var transactionExtention = wallet.TriggerConstantContractAsync(trigger).GetAwaiter().GetResult();
+                if (!transactionExtention.Result.Result)
                 {
-                    long threeCreditFeeLimit = movieTicketTransaction2.Transaction.RawData.FeeLimit;
+                    long feeLimit = transactionExtention.Transaction.RawData.FeeLimit;
                     return null;
                 }
 
-                Transaction transaction = movieTicketTransaction2.Transaction;
+                Transaction transaction = transactionExtention.Transaction;
 
                 transaction.RawData.Data = ByteString.CopyFromUtf8("qq");
                 transaction.RawData.FeeLimit = 100000000;
 
                 var transSign = _transactionClient.GetTransactionSign(transaction, pri_account.PrivateKey);
-                var movieTicketTransaction3 = _transactionClient.BroadcastTransactionAsync(transSign);
-                var res = movieTicketTransaction3.GetAwaiter().GetResult();
+                var res = _transactionClient.BroadcastTransactionAsync(transSign).GetAwaiter().GetResult();
                 // Only an accepted broadcast is polled for confirmation. A rejected broadcast
                 // gives state 0 with the node's response code as the message.
                 if (res.Result)
@@ -1159,7 +1146,7 @@ namespace MileRia.TronFun
 
                 BigInteger amountIn = new BigInteger(swapEntity.AmountIn * (decimal)Math.Pow(10, contractA.UnitDecimal));
 
-                SwapExactTokensForTokensSupportingFeeOnTransferTokens havenScheduleWindowMessage = new SwapExactTokensForTokensSupportingFeeOnTransferTokens
+                SwapExactTokensForTokensSupportingFeeOnTransferTokens swapFunction = new SwapExactTokensForTokensSupportingFeeOnTransferTokens
                 {
                     AmountIn = amountIn,
                     AmountOutMin = 0,
@@ -1170,7 +1157,7 @@ namespace MileRia.TronFun
                 };
 
                 var functionCallEncoder = new FunctionCallEncoder();
-                string encodedHex = functionCallEncoder.EncodeRequest(havenScheduleWindowMessage, functionABI.Sha3Signature);
+                string encodedHex = functionCallEncoder.EncodeRequest(swapFunction, functionABI.Sha3Signature);
 
                 var trigger = new TriggerSmartContract
                 {
@@ -1179,22 +1166,19 @@ namespace MileRia.TronFun
                     Data = ByteString.CopyFrom(ByteArrary.HexToByteArray(encodedHex)),
                     CallValue = 0
                 };
-                var movieTicketTransaction = wallet.TriggerConstantContractAsync(trigger);
-                var redTask = movieTicketTransaction.GetAwaiter();
-                var movieTicketTransaction2 = redTask.GetResult();
-                if (!movieTicketTransaction2.Result.Result)
+                var transactionExtention = wallet.TriggerConstantContractAsync(trigger).GetAwaiter().GetResult();
+                if (!transactionExtention.Result.Result)
                 {
                     return null;
                 }
 
-                Transaction transaction = movieTicketTransaction2.Transaction;
+                Transaction transaction = transactionExtention.Transaction;
 
                 transaction.RawData.Data = ByteString.CopyFromUtf8("qq");
                 transaction.RawData.FeeLimit = 100000000;
 
                 var transSign = _transactionClient.GetTransactionSign(transaction, pri_account.PrivateKey);
-                var movieTicketTransaction3 = _transactionClient.BroadcastTransactionAsync(transSign);
-                var res = movieTicketTransaction3.GetAwaiter().GetResult();
+                var res = _transactionClient.BroadcastTransactionAsync(transSign).GetAwaiter().GetResult();
 
                 // In this variant, confirmation is polled whatever the broadcast reply was.
                 string txid1 = transSign.GetTxid();
@@ -1224,24 +1208,22 @@ namespace MileRia.TronFun
 
             var function = new WETHFunction();
             var _functionCallEncoder = new FunctionCallEncoder();
-            var reservesFunction = ABITypedRegistry.GetFunctionABI<WETHFunction>();
-            string data = _functionCallEncoder.EncodeRequest(function, reservesFunction.Sha3Signature);
+            var functionABI = ABITypedRegistry.GetFunctionABI<WETHFunction>();
+            string data = _functionCallEncoder.EncodeRequest(function, functionABI.Sha3Signature);
             var trigger = new TriggerSmartContract
             {
                 ContractAddress = ByteString.CopyFrom(contractAddressBytes),
                 Data = ByteString.CopyFrom(ByteArrary.HexToByteArray(data)),
             };
-            var movieTicketTransaction = _wallet.TriggerConstantContract(trigger);
-            var constantResult = ByteArrary.ToHex(movieTicketTransaction.ConstantResult[0].ToByteArray());
-
-            constantResult = System.Text.Encoding.UTF8.GetString(movieTicketTransaction.ConstantResult[0].ToArray());
+            var transactionExtention = _wallet.TriggerConstantContract(trigger);
 
 
-            string base64Str = movieTicketTransaction.ConstantResult[0].ToBase64();
+
+            string base64Str = transactionExtention.ConstantResult[0].ToBase64();
             byte[] bytes = Convert.FromBase64String(base64Str);
-            string base64_stringify = BitConverter.ToString(bytes).Replace("-", "");
+            string hex = BitConverter.ToString(bytes).Replace("-", "");
             byte coin_address_magic_num = 0x41;
-            string result = Base58Encoder.EncodeFromHex(base64_stringify, coin_address_magic_num);
+            string result = Base58Encoder.EncodeFromHex(hex, coin_address_magic_num);
 
             return result;
         }
@@ -1360,26 +1342,24 @@ namespace MileRia.TronFun
             function.TokenB = hexV2;
 
             var _functionCallEncoder = new FunctionCallEncoder();
-            var reservesFunction = ABITypedRegistry.GetFunctionABI<GetPairFunction>();
-            string data = _functionCallEncoder.EncodeRequest(function, reservesFunction.Sha3Signature);
+            var functionABI = ABITypedRegistry.GetFunctionABI<GetPairFunction>();
+            string data = _functionCallEncoder.EncodeRequest(function, functionABI.Sha3Signature);
             var trigger = new TriggerSmartContract
             {
                 ContractAddress = ByteString.CopyFrom(contractAddressBytes),
                 Data = ByteString.CopyFrom(ByteArrary.HexToByteArray(data)),
             };
-            var movieTicketTransaction = _wallet.TriggerConstantContract(trigger);
-            var constantResult = ByteArrary.ToHex(movieTicketTransaction.ConstantResult[0].ToByteArray());
+            var transactionExtention = _wallet.TriggerConstantContract(trigger);
 
 
 
-            constantResult = System.Text.Encoding.UTF8.GetString(movieTicketTransaction.ConstantResult[0].ToArray());
 
 
-            string base64Str = movieTicketTransaction.ConstantResult[0].ToBase64();
+            string base64Str = transactionExtention.ConstantResult[0].ToBase64();
             byte[] bytes3 = Convert.FromBase64String(base64Str);
-            string base64_stringify = BitConverter.ToString(bytes3).Replace("-", "");
+            string hex = BitConverter.ToString(bytes3).Replace("-", "");
             byte coin_address_magic_num = 0x41;
-            string result2 = Base58Encoder.EncodeFromHex(base64_stringify, coin_address_magic_num);
+            string result2 = Base58Encoder.EncodeFromHex(hex, coin_address_magic_num);
             // The pair address is returned in message. State 1 is set even when the call returns
             // an all-zero word.
             result.message = result2;
@@ -1451,7 +1431,7 @@ namespace MileRia.TronFun
                 // For example, 3 becomes 3000000. The cast to long throws above the long range.
                 BigInteger amountIn = new BigInteger(swapEntity.AmountIn * (decimal)Math.Pow(10, 6));
 
-                SwapExactETHForTokens havenScheduleWindowMessage = new SwapExactETHForTokens
+                SwapExactETHForTokens swapFunction = new SwapExactETHForTokens
                 {
                     AmountOutMin = 0,
                     Path = path,
@@ -1461,7 +1441,7 @@ namespace MileRia.TronFun
                 };
 
                 var functionCallEncoder = new FunctionCallEncoder();
-                string encodedHex = functionCallEncoder.EncodeRequest(havenScheduleWindowMessage, functionABI.Sha3Signature);
+                string encodedHex = functionCallEncoder.EncodeRequest(swapFunction, functionABI.Sha3Signature);
 
                 var trigger = new TriggerSmartContract
                 {
@@ -1470,22 +1450,19 @@ namespace MileRia.TronFun
                     Data = ByteString.CopyFrom(ByteArrary.HexToByteArray(encodedHex)),
                     CallValue = (long)amountIn
                 };
-                var movieTicketTransaction = wallet.TriggerConstantContractAsync(trigger);
-                var redTask = movieTicketTransaction.GetAwaiter();
-                var movieTicketTransaction2 = redTask.GetResult();
-                if (!movieTicketTransaction2.Result.Result)
+                var transactionExtention = wallet.TriggerConstantContractAsync(trigger).GetAwaiter().GetResult();
+                if (!transactionExtention.Result.Result)
                 {
                     return null;
                 }
 
-                Transaction transaction = movieTicketTransaction2.Transaction;
+                Transaction transaction = transactionExtention.Transaction;
 
                 transaction.RawData.Data = ByteString.CopyFromUtf8("qq");
                 transaction.RawData.FeeLimit = 100000000;
 
                 var transSign = _transactionClient.GetTransactionSign(transaction, pri_account.PrivateKey);
-                var movieTicketTransaction3 = _transactionClient.BroadcastTransactionAsync(transSign);
-                var res = movieTicketTransaction3.GetAwaiter().GetResult();
+                var res = _transactionClient.BroadcastTransactionAsync(transSign).GetAwaiter().GetResult();
 
                 string txid = transSign.GetTxid();
                 result = TxidState(wallet, txid);
@@ -1532,13 +1509,13 @@ namespace MileRia.TronFun
                 try
                 {
                     BytesMessage bytesMessage = ConvertStringToBytesMessage(txid);
-                    TronNet.Protocol.Transaction movieTicketTransaction11 = wallet.GetTransactionById(bytesMessage);
+                    wallet.GetTransactionById(bytesMessage);
 
-                    var movieTicketTransaction22 = wallet.GetTransactionInfoById(bytesMessage);
+                    var transactionInfo = wallet.GetTransactionInfoById(bytesMessage);
 
                     // State 1 means the transaction info reports success and state 0 means any
                     // other result code. Callers store this state directly into SwapEntity.State.
-                    if (movieTicketTransaction22.Result == TronNet.Protocol.TransactionInfo.Types.code.Sucess)
+                    if (transactionInfo.Result == TronNet.Protocol.TransactionInfo.Types.code.Sucess)
                     {
                         resultEntity.state = 1;
                         resultEntity.message = "Swap交易成功!";
