@@ -1482,12 +1482,9 @@ namespace MileRia.TronFun
         public static long GetSeconds(DateTime dt)
         {
             long time = dt.Ticks;
-            DateTime dtFrom = new DateTime(1970, 1, 1, 0, 0, 0, 0);
-            long dr = dtFrom.Millisecond;
-            var jie = time - dtFrom.Ticks;
             // The ticks since 1970-01-01 are divided by 10^7 to give whole seconds. The DateTime
             // passed in is treated as is, with no time zone conversion.
-            long sec = (time - dtFrom.Ticks) / 10000 / 1000;
+            long sec = (time - DateTime.UnixEpoch.Ticks) / TimeSpan.TicksPerSecond;
             return sec;
         }
 
